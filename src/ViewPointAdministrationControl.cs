@@ -94,9 +94,12 @@ namespace ViewPointAdministrationControl
                 // A missing registry key makes OpenSubKey return null, and the resulting exception
                 // is caught below as "not found". A missing value becomes an empty string, so the
                 // executable is then looked up relative to the current directory.
-                string location = (string)Registry.LocalMachine
-                    .OpenSubKey(@"SOFTWARE\Fenlevio Software\FactoryTalk ViewPoint", RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues)
-                    .GetValue("WpfConfiguratorExeFolderPath", string.Empty);
+                string location;
+                using (RegistryKey key = Registry.LocalMachine
+                    .OpenSubKey(@"SOFTWARE\Fenlevio Software\FactoryTalk ViewPoint", RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues))
+                {
+                    location = (string)key.GetValue("WpfConfiguratorExeFolderPath", string.Empty);
+                }
 
                 FileInfo result = new FileInfo(Path.Combine(location, "ViewPoint.Tools.WpfConfigurator.exe"));
 
@@ -166,6 +169,7 @@ namespace ViewPointAdministrationControl
 
             if (!result)
             {
+                process.Dispose();
                 MessageBox.Show("Could not launch ViewPoint Configuration Tool", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 return null;
             }
@@ -184,6 +188,7 @@ namespace ViewPointAdministrationControl
                 // continue.
             }
 
+            process.Dispose();
             return exitCode == 0;
         }
 
